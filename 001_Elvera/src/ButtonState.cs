@@ -1,0 +1,9 @@
+namespace Elvera
+{
+	public enum ButtonState
+	{
+		None,
+		Pressed, 
+		Selected
+	}
+}

@@ -1,0 +1,10 @@
+namespace Elvera
+{
+	public enum CheckState
+	{
+		NotStarted,
+		Checking,
+		Rechecking,
+		Stopped
+	}
+}

@@ -1,0 +1,8 @@
+namespace Elvera
+{
+	internal enum ExecutionType
+	{
+		Post,
+		Send
+	}
+}

@@ -1,0 +1,4 @@
+namespace Elvera
+{
+	public delegate void HighlightMistakeDelegate(XMistake mistake, bool scrollToView);
+}

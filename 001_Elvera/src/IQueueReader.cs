@@ -1,0 +1,11 @@
+using System;
+
+namespace Elvera
+{
+	internal interface IQueueReader<T> : IDisposable
+	{
+		T Dequeue();
+
+		void ReleaseReader();
+	}
+}

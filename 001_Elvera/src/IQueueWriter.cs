@@ -1,0 +1,9 @@
+using System;
+
+namespace Elvera
+{
+	internal interface IQueueWriter<T> : IDisposable
+	{
+		void Enqueue(T data);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Elvera
+{
+	public enum LoginOrRegisterResult
+	{
+		Login,
+		Register,  
+		Cancel
+	}
+}

@@ -1,0 +1,17 @@
+namespace Elvera
+{
+	public enum LoginResult
+	{
+		Ok,
+		EmailIsUsed,
+		WrongPassword,
+		WrongLogin,
+		UserNotFound,
+		NoInternet,
+		UnknowAnswer,
+		UserFree,
+		UserFreeWasPremium,
+		InstitutionalLicenseNotFound,
+		UnknownErrorDuringRegistrationProcess
+	}
+}

@@ -1,0 +1,9 @@
+namespace Elvera
+{
+	public enum MistakeCategory
+	{
+		Grammar,
+		Spelling,
+		Enhancement
+	}
+}

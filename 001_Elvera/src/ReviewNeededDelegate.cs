@@ -1,0 +1,4 @@
+namespace Elvera
+{
+	public delegate bool ReviewNeededDelegate(XMistake m);
+}

@@ -1,0 +1,9 @@
+namespace Elvera
+{
+	public enum TrialMode
+	{
+		NotTrial,
+		Free,
+		FreeWasPremium
+	}
+}

@@ -1,0 +1,9 @@
+namespace Elvera
+{
+	public enum ViewModes
+	{
+		Grammar,
+		Spelling,
+		Enhancement
+	}
+}
