@@ -665,7 +665,7 @@ namespace Elvera
             // 
             checkBoxRememberPassword.AutoSize = true;
             checkBoxRememberPassword.Checked = true;
-            checkBoxRememberPassword.CheckState = CheckState.Checked;
+            checkBoxRememberPassword.CheckState = System.Windows.Forms.CheckState.Checked;
             checkBoxRememberPassword.Location = new Point(95, 209);
             checkBoxRememberPassword.Name = "checkBoxRememberPassword";
             checkBoxRememberPassword.Size = new Size(143, 17);

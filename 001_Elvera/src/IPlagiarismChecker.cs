@@ -8,7 +8,8 @@ namespace Elvera
         Checked,
         Cancelled,
         TextChanged,
-        NotStarted
+        NotStarted,
+        LimitsReached
     }
     public interface IPlagiarismChecker
     {

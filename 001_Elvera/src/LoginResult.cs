@@ -12,6 +12,10 @@ namespace Elvera
 		UserFree,
 		UserFreeWasPremium,
 		InstitutionalLicenseNotFound,
-		UnknownErrorDuringRegistrationProcess
+		UnknownErrorDuringRegistrationProcess,
+		KeyUsed,
+		LimitsOver,
+		OptionalUpdate,
+		NotLoggedIn
 	}
 }

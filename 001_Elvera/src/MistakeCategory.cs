@@ -4,6 +4,7 @@ namespace Elvera
 	{
 		Grammar,
 		Spelling,
-		Enhancement
+		Enhancement,
+		Punctuation
 	}
 }

@@ -504,7 +504,7 @@ namespace Elvera
 
         private void ShowUpgradePanelIfNeeded()
         {
-            bool showUpgradeInfo = XCore.TrialMode != TrialModes.None;
+            bool showUpgradeInfo = XCore.TrialMode != TrialMode.NotTrial;
             if (!showUpgradeInfo)
             {
                 tabControlMain.Visible = true;

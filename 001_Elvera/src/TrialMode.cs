@@ -4,6 +4,7 @@ namespace Elvera
 	{
 		NotTrial,
 		Free,
-		FreeWasPremium
+		FreeWasPremium,
+		LimitsOver
 	}
 }

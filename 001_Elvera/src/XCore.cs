@@ -89,7 +89,7 @@ namespace Elvera
 
         public static string GetAssemblyFolderPath()
         {
-            FileInfo fi = new FileInfo(System.Reflection.Assembly.GetExecutingAssembly().CodeBase.Replace("file:///", ""));
+            FileInfo fi = new FileInfo(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             return fi.Directory.FullName;
         }
 
@@ -501,10 +501,94 @@ namespace Elvera
             return RequestServer(Settings.Default.UrlCheck, sb.ToString(), timeoutSec, out jsonReader, out errorMessage);
         }
 
-        public static TrialMode TrialMode { get { return _trialMode; } }
+        public static TrialMode TrialMode { get { return _trialMode; } set { _trialMode = value; } }
 
+        // Sent after the version number: the bitness of the Office the add-in runs in.
+        public static string TypeOfVersion { get { return IsOffice64bit() ? "-x64" : "-x86"; } }
 
-        static LoginResult RequestServer(string uri, string options, int timeoutSec, out JsonReader jsonReader, out string errorMessage)
+        public static void SaveTotalMistakesFound()
+        {
+            try
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (string source in new[] { XMistakeStatisticsCounter.SourceWord, XMistakeStatisticsCounter.SourceElvera })
+                    foreach (string type in new[] { XMistakeStatisticsCounter.TypeGrammar, XMistakeStatisticsCounter.TypeSpelling })
+                    {
+                        if (sb.Length > 0)
+                            sb.Append('&');
+                        sb.Append(source + type);
+                        sb.Append('=');
+                        sb.Append(XMistakeStatisticsCounter.MistakesFoundTotal(source, type));
+                    }
+
+                JsonReader jreader;
+                string errorMessage;
+                RequestServer(APISettings.UrlSaveMistakesFound, sb.ToString(), Settings.Default.ServerTimeout, out jreader, out errorMessage);
+            }
+            catch (Exception e)
+            {
+                XLogger.LogMessage("SaveTotalMistakesFound: " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Posts the text to the plagiarism check on a background thread; onAnswer gets the
+        /// server's answer, or null when the request fails.
+        /// </summary>
+        public static void CheckPlagiarismAsync(string text, Action<string> onAnswer)
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("login=");
+            sb.Append(System.Web.HttpUtility.UrlEncode(_login));
+            sb.Append("&pwd=");
+            sb.Append(System.Web.HttpUtility.UrlEncode(_md5Password));
+            sb.Append("&text=");
+            sb.Append(System.Web.HttpUtility.UrlEncode(text));
+            string options = sb.ToString();
+
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                string answer = null;
+                try
+                {
+                    HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Settings.Default.UrlPlagiarism);
+                    req.ContentType = "application/x-www-form-urlencoded";
+                    req.Method = "POST";
+                    req.Timeout = APISettings.PlagiarismServerTimeout;
+                    req.CookieContainer = _cookies;
+                    XProxy.Proxy.Apply(req);
+
+                    byte[] data = Encoding.UTF8.GetBytes(options);
+                    req.ContentLength = data.Length;
+                    using (Stream write = req.GetRequestStream())
+                    {
+                        write.Write(data, 0, data.Length);
+                    }
+
+                    using (WebResponse resp = req.GetResponse())
+                    using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+                    {
+                        answer = sr.ReadToEnd().Trim();
+                    }
+                }
+                catch (Exception e)
+                {
+                    XLogger.LogMessage("CheckPlagiarism: " + e.Message);
+                    answer = null;
+                }
+
+                try
+                {
+                    onAnswer(answer);
+                }
+                catch (Exception e)
+                {
+                    XErrorManager.Instance.ShowError(e);
+                }
+            });
+        }
+
+        internal static LoginResult RequestServer(string uri, string options, int timeoutSec, out JsonReader jsonReader, out string errorMessage)
         {
             errorMessage = null;
             lock (_requestServerLock)
@@ -567,7 +651,7 @@ namespace Elvera
                     catch
                     { }
 
-                    JsonReader jr = new JsonReader(new StringReader(answer));
+                    JsonReader jr = new JsonTextReader(new StringReader(answer));
                     if (jr.Read() && jr.TokenType == JsonToken.StartObject)
                     {
                         if (jr.Read())

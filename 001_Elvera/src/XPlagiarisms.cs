@@ -80,7 +80,7 @@ namespace Elvera
 				try
 				{
 					this._pagiarisms = new LinkedList<XPlagiarism>();
-					JsonReader jsonReader = new JsonReader(new StringReader(answer));
+					JsonReader jsonReader = new JsonTextReader(new StringReader(answer));
 					while (jsonReader.Read())
 					{
 						if (jsonReader.TokenType == JsonToken.StartObject)
@@ -115,7 +115,7 @@ namespace Elvera
 				// it rather than overwriting it with success.
 				if (this._checkResult != PlagiarismCheckResult.Error)
 				{
-					this._checkResult = ((XCore.TrialMode == TrialMode.LimitsOver) ? PlagiarismCheckResult.LimitsReached : PlagiarismCheckResult.AllRight);
+					this._checkResult = ((XCore.TrialMode == TrialMode.LimitsOver) ? PlagiarismCheckResult.LimitsReached : PlagiarismCheckResult.Checked);
 				}
 			}
 			else

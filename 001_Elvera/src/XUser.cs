@@ -120,7 +120,7 @@ namespace Elvera
                     {
                         try
                         {
-                            var decrypted = EncryptorHelper.Encrypt(pwd);
+                            var decrypted = EncryptorHelper.Decrypt(pwd);
 
                             UserSettings.Instance.PasswordHash = EncryptorHelper.Encrypt(decrypted);
 
@@ -146,7 +146,7 @@ namespace Elvera
                     }
                     catch(Exception ex)
                     {
-                        XErrorManager.ShowError(ex);
+                        XErrorManager.Instance.ShowError(ex);
                     }
                 }
             }

@@ -16,7 +16,7 @@ namespace ScriptHost
 	/// Hosts a proxy auto-configuration script in a JScript engine; derives from MarshalByRefObject
 	/// so callers can reach it across an application domain boundary.
 	/// </summary>
-	public class ProxyScriptHost : MarshalByRefObject
+	public partial class ProxyScriptHost : MarshalByRefObject
 	{
 		private VsaEngine m_JScriptEngine;
 		private object m_ScriptEntryPoint;

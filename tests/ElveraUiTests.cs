@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Elvera;
+using Xunit;
+
+public class ElveraUiTests
+{
+    [Fact]
+    public void PlagiarismCheckReportsPercentAndStepsThroughMatchesInOrder()
+    {
+        XCore.TrialMode = TrialMode.NotTrial;
+        var posted = new List<XCommand>();
+        var control = new PlagiarismControl { PostPlagiarismCommand = posted.Add };
+        LinkedList<XPlagiarism> marked = null;
+        control.ShowPlagiarism = l => marked = l;
+        int percent = -2;
+        control.PlagiarismChecked += (s, e) => percent = e.Data;
+
+        control.CheckPlagiarism();
+        var check = Assert.IsType<XPlagiarismCommand>(Assert.Single(posted));
+        Assert.Equal(Actions.CheckPlagiarism, check.Action);
+        var a = new XPlagiarism { Start = 0, End = 4, Text = "Four" };
+        var b = new XPlagiarism { Start = 10, End = 15, Text = "Fifth" };
+        check.Plagiarisms.AddLast(a);
+        check.Plagiarisms.AddLast(b);
+        check.PlagiarismCheckedCallback(9);
+
+        Assert.Equal(9, percent);
+        Assert.Same(check.Plagiarisms, marked);
+        control.GoNext();
+        control.GoNext(); // past the last: nothing posted
+        control.GoPrev();
+        var highlighted = posted.Skip(1).Cast<XHighlightPlagiarismCommand>().Select(c => c.Plagiarism);
+        Assert.Equal(new[] { a, b, a }, highlighted);
+    }
+
+    [Fact]
+    public void FailedPlagiarismCheckReportsNoPercentAndHighlightsNothing()
+    {
+        var posted = new List<XCommand>();
+        var control = new PlagiarismControl { PostPlagiarismCommand = posted.Add };
+        bool reported = false;
+        control.PlagiarismChecked += (s, e) => reported = true;
+
+        control.CheckPlagiarism();
+        var check = (XPlagiarismCommand)posted[0];
+        check.Plagiarisms.AddLast(new XPlagiarism { Start = 0, End = 3 });
+        check.PlagiarismCheckedCallback(-1);
+        control.GoNext();
+
+        Assert.False(reported);
+        Assert.Single(posted);
+    }
+
+    [Fact]
+    public void TabControlHandsEachTabTextToPaintTabText()
+    {
+        using (var form = new Form())
+        {
+            var tabs = new ElveraTabControl { Dock = DockStyle.Fill };
+            form.Controls.Add(tabs);
+            tabs.TabPages.Add("Grammar");
+            tabs.TabPages.Add("Spelling");
+            var painted = new List<int>();
+            tabs.PaintTabText += (s, e) => { Assert.NotNull(e.Graphics); painted.Add(e.TabIndex); };
+            form.Show();
+            using (var bmp = new Bitmap(300, 200))
+                tabs.DrawToBitmap(bmp, new Rectangle(0, 0, 300, 200));
+            Assert.Contains(0, painted);
+            Assert.Contains(1, painted);
+        }
+    }
+
+    [Fact]
+    public void BrowserShowsServerDescriptionAsPlainText()
+    {
+        Assert.Equal("Use \"an\"\nbefore a vowel.", Browser.ToPlainText("<p><b>Use</b> &quot;an&quot;<br/>before a <i>vowel</i>.</p>"));
+        Assert.Equal("", Browser.ToPlainText(null));
+    }
+}
