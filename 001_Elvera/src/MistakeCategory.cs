@@ -4,7 +4,6 @@ namespace Elvera
 	{
 		Grammar,
 		Spelling,
-		Enhancement,
-		Punctuation
+		Enhancement
 	}
 }

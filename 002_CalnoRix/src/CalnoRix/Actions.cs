@@ -15,6 +15,7 @@ namespace CalnoRix {
         HighlightMistake,
         HighlightPlagiarism,
         SelectionChanged,
-        PlagiarismCheckFinished
+        PlagiarismCheckFinished,
+        ShowCard
     }
 }

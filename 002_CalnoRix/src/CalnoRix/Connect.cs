@@ -125,6 +125,60 @@ namespace CalnoRix
         {
         }
 
+        /// <summary>Implements the OnStartupComplete method of the IDTExtensibility2 interface.
+        ///		Receives notification that the host application has completed loading.</summary>
+        /// <param term='custom'>Array of parameters that are host application specific.</param>
+        /// <seealso class='IDTExtensibility2' />
+        public void OnStartupComplete(ref System.Array custom)
+        {
+            try
+            {
+                _refreshButtonTimer.Interval = 200;
+                _refreshButtonTimer.Tick += new EventHandler(_refreshButtonTimer_Tick);
+                _refreshButtonTimer.Start();
+
+                if (_word != null)
+                {
+                    _word.WindowSize += new ApplicationEvents4_WindowSizeEventHandler(_word_WindowSize);
+                    _word.DocumentBeforePrint += new ApplicationEvents4_DocumentBeforePrintEventHandler(_word_DocumentBeforePrint);
+                    _word.DocumentBeforeSave += new ApplicationEvents4_DocumentBeforeSaveEventHandler(_word_DocumentBeforeSave);
+                    _word.WindowBeforeRightClick += new ApplicationEvents4_WindowBeforeRightClickEventHandler(_word_WindowBeforeRightClick);
+                    _word.DocumentBeforeClose += new ApplicationEvents4_DocumentBeforeCloseEventHandler(_word_DocumentBeforeClose);
+                    _word.WindowSelectionChange += new ApplicationEvents4_WindowSelectionChangeEventHandler(_word_WindowSelectionChange);
+                    _word.WindowActivate += new ApplicationEvents4_WindowActivateEventHandler(_word_WindowActivate);
+                    _contextMenuManager = new XContextMenuManager(_word);
+                    if (HostHasNoRibbon())
+                    {
+                        _wordCommandBar = new XOffice2003CommandBar(_word.CommandBars, new MethodInvoker(Spellcheck), new MethodInvoker(Login));
+                    }
+                }
+                else if (_outlook != null)
+                {
+                    _inspectors = _outlook.Inspectors;
+                    _inspectors.NewInspector += new Microsoft.Office.Interop.Outlook.InspectorsEvents_NewInspectorEventHandler(_inspectors_NewInspector);
+                    if (HostHasNoRibbon())
+                    {
+                        _outlook2003InspectorManager = new XOutlook2003InspectorManager(_inspectors, new MethodInvoker(Spellcheck), new MethodInvoker(Login));
+                    }
+                }
+                XLogger.LogMessage("OnStartupComplete");
+            }
+            catch (Exception error)
+            {
+                XErrorManager.Instance.ShowError(error);
+            }
+        }
+
+        /// <summary>
+        /// Office 2003 (version 11) and older have no ribbon and never ask for the custom UI, so the
+        /// add-in puts its buttons on a command bar there. An unknown version counts as a ribbon.
+        /// </summary>
+        private static bool HostHasNoRibbon()
+        {
+            int major;
+            return int.TryParse(XCore._officeVersion.Split('.')[0], out major) && major < 12;
+        }
+
         private void _word_WindowSize(Document Doc, Window Wn)
         {
             try
@@ -1120,8 +1174,8 @@ namespace CalnoRix
                 // mark are gathered and marked.
                 lock (_sentence.Mistakes)
                 {
-                    // The category picks the colour: green for grammar, blue for punctuation, red
-                    // for spelling. Any other category keeps the previous colour.
+                    // The category picks the colour: green for grammar, blue for word choice
+                    // (Enhancement), red for spelling. Any other category keeps the previous colour.
                     switch (category)
                     {
                         case MistakeCategory.Grammar:
@@ -1129,7 +1183,7 @@ namespace CalnoRix
                                 _underlineColor = WdColor.wdColorGreen;
                                 break;
                             }
-                        case MistakeCategory.Punctuation:
+                        case MistakeCategory.Enhancement:
                             {
                                 _underlineColor = WdColor.wdColorBlue;
                                 break;

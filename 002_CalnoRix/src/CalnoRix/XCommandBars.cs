@@ -97,6 +97,15 @@ namespace CalnoRix
             }
         }
 
+        /// <summary>
+        /// The buttons get this class's handlers, which only set the flags, not the base class's.
+        /// </summary>
+        protected override void HookButtons()
+        {
+            _buttonSpellcheck.Click += new _CommandBarButtonEvents_ClickEventHandler(_buttonSpellcheck_Click);
+            _buttonLogin.Click += new _CommandBarButtonEvents_ClickEventHandler(_buttonLogin_Click);
+        }
+
         private void _buttonLogin_Click(CommandBarButton Ctrl, ref bool CancelDefault)
         {
             _loginClicked = true;

@@ -71,7 +71,7 @@ namespace CalnoRix {
 
 			myApplication.CustomizationContext = myApplication.ActiveDocument.AttachedTemplate;
 			myApplication.CommandBars["Text"].Reset();
-			myApplication.ActiveDocument.AttachedTemplate.Save();
+			((Template)myApplication.ActiveDocument.AttachedTemplate).Save();
 
 			myApplication.CustomizationContext = myApplication.NormalTemplate;
 			myApplication.CommandBars["Text"].Reset();
@@ -134,7 +134,7 @@ namespace CalnoRix {
 				// of those after it.
 				for (int i = cbp.Controls.Count; i > 0; i--) {
 					cb = (CommandBarButton)cbp.Controls[i];
-					_controlMistakes.Remove(cb.Id);
+					_controlMistakes.Remove(long.Parse(cb.Parameter));
 					_buttons.Remove(cb);
 					cb.Delete(false);
 				}
@@ -226,8 +226,8 @@ namespace CalnoRix {
 				// This popup is also temporary, and its tag lets ClearMistakeClassCommandBars find
 				// it again.
 				CommandBarPopup cbp = (CommandBarPopup)TextCommandBar.Controls.Add(MsoControlType.msoControlPopup, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
-				// Thesaurus findings are captioned "Synonyms" instead of their class title.
-				if (m.Category == MistakeCategory.Thesaurus) {
+				// Thesaurus (enhancement) findings are captioned "Synonyms" instead of their class title.
+				if (m.Category == MistakeCategory.Enhancement) {
 					cbp.Caption = "Synonyms";
 				} else {
 					cbp.Caption = m.MistakeClassTitle;

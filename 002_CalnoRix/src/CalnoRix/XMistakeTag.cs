@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Microsoft.Office.Interop.Word;
+using Elvera;
 
 namespace CalnoRix
 {

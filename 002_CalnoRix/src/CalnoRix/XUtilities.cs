@@ -180,6 +180,14 @@ namespace CalnoRix {
 
 
     /// <summary>
+    /// A range that spans characters but reads back no text is one whose text Word lost after a
+    /// styling change; Refresh then makes Word recalculate.
+    /// </summary>
+    public static bool NeedsFix(Word.Range r) {
+      return r.Start < r.End && string.IsNullOrEmpty(r.Text);
+    }
+
+    /// <summary>
     /// Unlike the other getters, this one does not release the Font object it reads.
     /// </summary>
     public static  Word.WdColor GetUnderlineColor(Word.Range r) {
