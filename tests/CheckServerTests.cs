@@ -137,6 +137,8 @@ public class CheckServerTests : IDisposable
     public void UpdateCheckOffersTheNewerVersion()
     {
         MethodInfo checkForUpdates = typeof(XCore).GetMethod("CheckForUpdates", BindingFlags.NonPublic | BindingFlags.Static);
+        // The check runs once a session; the add-in's own login may have run it already.
+        typeof(XCore).GetField("_updatesChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         var seen = new List<string>();
         ClosingForms(() => (bool)checkForUpdates.Invoke(null, null), seen);
         Assert.Contains("FormDownloadUpdate", seen);

@@ -67,6 +67,8 @@ namespace CalnoRix
 
                 applicationObject = application;
                 addInInstance = addInInst;
+                // The updater restarts the host program after an update.
+                XCore._startAfterUpdate = System.Windows.Forms.Application.ExecutablePath;
 
                 // The host is identified by casting: first to Outlook, then to Word. Only one of
                 // _outlook and _word is ever set, and many methods branch on which one it is.

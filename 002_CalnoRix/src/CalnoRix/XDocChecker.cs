@@ -29,6 +29,7 @@ namespace CalnoRix
         private XPlagiarisms _plagiarisms;
         private System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
         private bool _disposed = false;
+        private static bool _loggedIn = false;
 
         /// <summary>
         /// Guards the queue and the hand-over below. The worker posts one updater call at a time
@@ -127,6 +128,13 @@ namespace CalnoRix
         /// </summary>
         public void ShowHideSpellcheckUI(bool show)
         {
+            if (show && !_loggedIn)
+            {
+                // The first check of a session logs in first: the proxy step, the update check,
+                // then the saved account, or login or register on first use.
+                XCore.Login(delegate { _loggedIn = true; ShowHideSpellcheckUI(true); }, _buttonInvalidateNeeded);
+                return;
+            }
             if (_spellcheckUI != null)
             {
                 _spellcheckUI.InstanceVisible = show;
