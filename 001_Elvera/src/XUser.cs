@@ -120,7 +120,7 @@ namespace Elvera
                     {
                         try
                         {
-                            var decrypted = EncryptorHelper.Decrypt(pwd);
+                            var decrypted = pwd;
 
                             UserSettings.Instance.PasswordHash = EncryptorHelper.Encrypt(decrypted);
 
