@@ -1,7 +1,8 @@
 // Stands in for Word/Outlook: the host program that loads the add-in. It plays Word (default),
 // Outlook (--outlook) or an Office 2003 without ribbon and task panes (--no-ribbon), loads
 // CalnoRix.dll from beside itself, creates the class with ProgId "CalnoRix.Connect" and calls it as
-// Office does, opens the plain-text document named on its command line and then acts on the
+// Office does (having registered the browser stand-in StandInBrowser.exe as the default browser, as
+// Windows has one), opens the plain-text document named on its command line and then acts on the
 // commands typed on standard input (see Commands.cs), inside a real WinForms message loop.
 using System;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Extensibility;
+using Microsoft.Win32;
 using OfficeStandIn;
 
 namespace OfficeHost
@@ -86,6 +88,7 @@ namespace OfficeHost
             IntPtr handle = _invoker.Handle;
             Application.ThreadException += (s, e) => Say("[error] not handled: " + e.Exception);
 
+            RegisterBrowser();
             LoadAddIn();
             OpenDocument(file, readOnly);
 
@@ -97,6 +100,22 @@ namespace OfficeHost
             Thread reader = new Thread(() => ReadCommands(commands)) { IsBackground = true, Name = "stdin" };
             reader.Start();
             Application.Run();
+        }
+
+        /// <summary>
+        /// What Windows has for the add-in: a default web browser, registered where programs look it up
+        /// (HKCR\HTTP\shell\open\command, here in Mono's registry): the stand-in StandInBrowser.exe beside the host.
+        /// </summary>
+        private static void RegisterBrowser()
+        {
+            string browser = Path.Combine(Path.GetDirectoryName(typeof(Host).Assembly.Location), "StandInBrowser.exe");
+            Try("registering the browser", () =>
+            {
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"HTTP\shell\open\command"))
+                {
+                    key.SetValue(null, "\"" + browser + "\" \"%1\"");
+                }
+            });
         }
 
         /// <summary>What Office does with a COM add-in: create it by ProgId and connect it.</summary>

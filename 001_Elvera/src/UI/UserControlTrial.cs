@@ -30,7 +30,7 @@ namespace Elvera.UI
             switch (trialMode)
             {
                 case TrialMode.Free:
-                    labelInfo.Text = "You are using the free version of Elvera. Mistakes are not shown in the document here; check your text online or upgrade to Premium to review them in place.";
+                    labelInfo.Text = "You are using the free version of Elvera. You can check your text online, or upgrade to Premium to review the mistakes in this pane.";
                     break;
                 case TrialMode.FreeWasPremium:
                     labelInfo.Text = "Your Premium subscription has expired. You can check your text online, or renew Premium to review mistakes in the document again.";
