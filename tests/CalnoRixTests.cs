@@ -117,6 +117,24 @@ public class CalnoRixTests : IDisposable
     }
 
     [Fact]
+    public void SaveHidesThePaneAndMarksFirstAndAutosaveComesBack()
+    {
+        var word = new WordApplication();
+        WordDocument doc = StartWordCheck(word, "I saw a apple.", out RibbonControl button);
+        Assert.True(Pump(20, () => doc.RenderMarks().Contains("[a|wavy green")));
+        Assert.Equal(0, word.Options.SaveInterval);
+
+        // Moving the selection over a mark gives the text its own formatting there.
+        doc.Select(doc.Text.IndexOf(" a ") + 1, doc.Text.IndexOf(" a ") + 2);
+        Assert.DoesNotContain("[a|", doc.RenderMarks());
+
+        Assert.False(word.SaveDocument(doc));
+        Assert.False(_connect.GetPressed(button));
+        Assert.DoesNotContain("|", doc.RenderMarks());
+        Assert.Equal(10, word.Options.SaveInterval);
+    }
+
+    [Fact]
     public void RibbonXmlCallsOnlyWhatConnectImplements()
     {
         foreach (string id in new[] { "Microsoft.Word.Document", "Microsoft.Outlook.Mail.Compose" })

@@ -80,3 +80,28 @@ public class ElveraUiTests
         Assert.Equal("", Browser.ToPlainText(null));
     }
 }
+
+public class ErrorDialogTests
+{
+    [Fact]
+    public void ErrorIsShownToTheUserAndLogged()
+    {
+        var seen = new List<string>();
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                seen.Add(f.Text);
+                f.Close();
+            }
+        };
+        timer.Start();
+        try { XErrorManager.Instance.ShowError(new System.Exception("disk full 42")); }
+        finally { timer.Dispose(); }
+
+        Assert.Contains("Elvera", seen);
+        string log = System.IO.File.ReadAllText(System.IO.Path.Combine(XCore.GetAssemblyFolderPath(), "log.txt"));
+        Assert.Contains("disk full 42", log);
+    }
+}
