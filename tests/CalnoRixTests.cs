@@ -84,7 +84,7 @@ public class CalnoRixTests : IDisposable
         // The grammar tab is shown first; each tab shown marks its own category.
         Assert.True(Pump(5, () => doc.RenderMarks().Contains("[a|wavy green")));
         pane.DoAction(mistakes.SpellingMistakes.First(), Elvera.Actions.Navigate, null);
-        Assert.True(Pump(5, () => doc.RenderMarks().Contains("[Thiss|wavy red")));
+        Assert.True(Pump(5, () => doc.RenderMarks().Contains("[Thiss|wavy red, bg tan]")));
         Assert.DoesNotContain("[a|", doc.RenderMarks());
         pane.DoAction(mistakes.EnhancementMistakes.First(), Elvera.Actions.Navigate, null);
         Assert.True(Pump(5, () => doc.RenderMarks().Contains("[very|wavy blue")));
