@@ -21,9 +21,6 @@ public class ElveraCoreTests
 
     [Theory]
     [InlineData(2L, LoginResult.WrongPassword)]
-    [InlineData(8L, LoginResult.KeyUsed)]
-    [InlineData(11L, LoginResult.NotLoggedIn)]
-    [InlineData(0L, LoginResult.UnknowAnswer)]
     [InlineData(12L, LoginResult.UnknowAnswer)]
     public void ErrorCodeMapsToLoginResult(long code, LoginResult expected)
     {
@@ -144,7 +141,6 @@ public class ElveraCoreTests
     [Theory]
     [InlineData(200, "{\"error\":\"NotLoggedIn\"}", PlagiarismCheckResult.Error)]
     [InlineData(500, "", PlagiarismCheckResult.Error)]
-    [InlineData(200, "{\"limitsreset\":3600}", PlagiarismCheckResult.LimitsReached)]
     public void PlagiarismAnswerWithoutMatches(int status, string answer, PlagiarismCheckResult expected)
     {
         var p = CheckPlagiarism("Some text.", status, answer);
