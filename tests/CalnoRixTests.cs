@@ -33,10 +33,17 @@ public class CalnoRixTests : IDisposable
         _server = new CheckServer.Server(_dir);
         _server.Start(0);
         Elvera.Properties.Settings.Default["UrlCheck"] = _server.BaseUrl + "api/check/2/check";
+        LogIn(true);
+        UserSettings.Instance.ShowStartWindow = false;
+    }
+
+    // A new account of the stand-in, paid only when asked, logged in as the add-in saves it.
+    void LogIn(bool paid)
+    {
         string email = "u" + Guid.NewGuid().ToString("N") + "@example.com";
         _server.Accounts.SignUp(email, "Test User", "pw");
+        _server.Accounts.SetPaid(email, paid);
         Assert.Equal(LoginResult.Ok, XCore.TryLogin(email, XCore.GetMd5("pw"), out _));
-        UserSettings.Instance.ShowStartWindow = false;
     }
 
     public void Dispose()
@@ -98,6 +105,32 @@ public class CalnoRixTests : IDisposable
         Assert.False(_connect.GetPressed(button));
         Assert.DoesNotContain("|", doc.RenderMarks());
     }
+
+    [Fact]
+    public void UnpaidAccountGetsTheFreeModePanelAndNoCheckUntilLoggedInPaid()
+    {
+        LogIn(false);
+        var word = new WordApplication();
+        WordDocument doc = StartWordCheck(word, "I saw a apple. Thiss is wrong.", out RibbonControl button);
+        SpellcheckControl pane = Checker(doc).SpellcheckUI.SpellcheckControl;
+        for (int showing = 0; showing < 2; showing++)
+        {
+            Pump(3, () => false);
+            Assert.Equal(TrialMode.Free, XCore.TrialMode);
+            Assert.True(Descendants(pane).OfType<Elvera.UI.UserControlTrial>().Single().Visible);
+            Assert.Equal(0, pane.Mistakes.GrammarMistakes.Count + pane.Mistakes.SpellingMistakes.Count);
+            Assert.DoesNotContain("|", doc.RenderMarks());
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Modal);
+            if (showing == 1)
+                LogIn(true); // as the profile form logs in under another account
+            _connect.ButtonSpellcheckPressed(button, false);
+            _connect.ButtonSpellcheckPressed(button, true);
+        }
+        Assert.True(Pump(20, () => doc.RenderMarks().Contains("[a|wavy green")));
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> Descendants(Control c) =>
+        c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
     [Fact]
     public void ContextMenuOffersTheMistakeAndItsReplacementEditsTheText()

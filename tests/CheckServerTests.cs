@@ -94,7 +94,7 @@ public class CheckServerTests : IDisposable
     [Fact]
     public void CheckSortsEachMistakeIntoItsCategory()
     {
-        LogIn(false);
+        LogIn(true);
         List<XMistake> mistakes = new XSentence("Ths is a apple and it is very tasty.", 0).Check(null);
 
         XMistake spelling = mistakes.Single(m => m.Category == MistakeCategory.Spelling);

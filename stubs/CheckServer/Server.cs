@@ -153,13 +153,13 @@ namespace CheckServer
             }
         }
 
-        /// <summary>UrlCheck: without text a login ({} paid, error UserFree unpaid); with text a check ({"alerts":[...]}).</summary>
+        /// <summary>UrlCheck: a login without text, a check with it; unpaid accounts get error UserFree, paid ones {} or {"alerts":[...]}.</summary>
         string CheckOrLogin(string login, string pwd, string text)
         {
             int verified = Accounts.Verify(login, pwd);
             if (verified != Accounts.Ok)
                 return Json(Error(verified));
-            if (text == null)
+            if (text == null || !Accounts.IsPaid(login))
                 return Json(Error(Accounts.IsPaid(login) ? Accounts.Ok : Accounts.UserFree));
             return Json(new { alerts = Checker.Check(text) });
         }

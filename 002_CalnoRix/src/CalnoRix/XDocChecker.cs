@@ -124,7 +124,8 @@ namespace CalnoRix
 
         /// <summary>
         /// The check starts when the pane is first shown and goes on while it is hidden. Hiding the
-        /// pane takes the marks off the document (the pane then marks no list).
+        /// pane takes the marks off the document (the pane then marks no list). In free mode the
+        /// pane shows the upgrade panel and no check starts; the mode is read at each showing.
         /// </summary>
         public void ShowHideSpellcheckUI(bool show)
         {
@@ -138,7 +139,7 @@ namespace CalnoRix
             if (_spellcheckUI != null)
             {
                 _spellcheckUI.InstanceVisible = show;
-                if (show && !_checkStarted)
+                if (show && !_checkStarted && XCore.TrialMode == TrialMode.NotTrial)
                 {
                     _checkStarted = true;
                     _startPending = true;
