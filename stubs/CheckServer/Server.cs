@@ -159,8 +159,10 @@ namespace CheckServer
             int verified = Accounts.Verify(login, pwd);
             if (verified != Accounts.Ok)
                 return Json(Error(verified));
-            if (text == null || !Accounts.IsPaid(login))
-                return Json(Error(Accounts.IsPaid(login) ? Accounts.Ok : Accounts.UserFree));
+            if (!Accounts.IsPaid(login))
+                return Json(Error(Accounts.UserFree));
+            if (text == null)
+                return Json(Error(Accounts.Ok));
             return Json(new { alerts = Checker.Check(text) });
         }
 
