@@ -129,7 +129,7 @@ public class CalnoRixTests : IDisposable
         Assert.True(Pump(20, () => doc.RenderMarks().Contains("[a|wavy green")));
     }
 
-    static System.Collections.Generic.IEnumerable<Control> Descendants(Control c) =>
+    internal static System.Collections.Generic.IEnumerable<Control> Descendants(Control c) =>
         c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
     [Fact]

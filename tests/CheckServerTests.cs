@@ -139,8 +139,26 @@ public class CheckServerTests : IDisposable
         MethodInfo checkForUpdates = typeof(XCore).GetMethod("CheckForUpdates", BindingFlags.NonPublic | BindingFlags.Static);
         // The check runs once a session; the add-in's own login may have run it already.
         typeof(XCore).GetField("_updatesChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        var seen = new List<string>();
-        ClosingForms(() => (bool)checkForUpdates.Invoke(null, null), seen);
-        Assert.Contains("FormDownloadUpdate", seen);
+        // Proxy settings, opened from the update window, close again before it is cancelled.
+        var steps = new List<string>();
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                if (f is FormProxy)
+                {
+                    steps.Add("proxy closed");
+                    f.Close();
+                }
+                else if (f is Elvera.UI.FormDownloadUpdate && f.Enabled)
+                {
+                    steps.Add(steps.Count == 0 ? "Proxy settings..." : "Cancel");
+                    CalnoRixTests.Descendants(f).OfType<Button>().Single(b => b.Text == steps.Last()).PerformClick();
+                }
+        };
+        timer.Start();
+        try { Assert.False((bool)checkForUpdates.Invoke(null, null)); }
+        finally { timer.Dispose(); }
+        Assert.Equal(new[] { "Proxy settings...", "proxy closed", "Cancel" }, steps);
     }
 }

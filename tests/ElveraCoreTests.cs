@@ -10,9 +10,9 @@ using Xunit;
 // Elvera's own rules: server error codes, mistakes sorted and stepped through, plagiarism answers.
 public class ElveraCoreTests
 {
-    static XSentence S(int index) { return new XSentence("Some text here.", 1) { Index = index }; }
+    internal static XSentence S(int index) { return new XSentence("Some text here.", 1) { Index = index }; }
 
-    static XMistake M(XSentence s, string mistakeClass)
+    internal static XMistake M(XSentence s, string mistakeClass)
     {
         var m = new XMistake(s) { MistakeClass = mistakeClass };
         s.AddMistake(m);

@@ -54,6 +54,71 @@ public class ElveraUiTests
         Assert.Single(posted);
     }
 
+    static T Field<T>(object o, string name) =>
+        (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+    [Fact]
+    public void PaneStepsOnlyOntoTabsThatHaveACount()
+    {
+        using (var form = new Form())
+        {
+            var pane = new SpellcheckControl { Dock = DockStyle.Fill };
+            form.Controls.Add(pane);
+            form.Show();
+            var mistakes = new XMistakes();
+            pane.Mistakes = mistakes;
+            XMistake spelling = ElveraCoreTests.M(ElveraCoreTests.S(0), "Misspelling");
+            mistakes.Add(spelling); // the spelling tab gets a count; grammar and synonyms have none yet
+            Application.DoEvents();
+            pane.DoAction(spelling, Actions.Navigate, null);
+            var tabs = Field<TabControl>(pane, "tabControlMain");
+            Assert.Equal(1, tabs.SelectedIndex);
+
+            pane.GoNextTab();
+            Assert.Equal(1, tabs.SelectedIndex);
+            pane.GoPrevTab();
+            Assert.Equal(1, tabs.SelectedIndex);
+        }
+    }
+
+    [Fact]
+    public void TypeListSaysWhenThereAreNoMistakesAndDropsItsOldRows()
+    {
+        var mistakes = new XMistakes();
+        var control = new MistakeTypesControl { MistakeTypesList = mistakes.GrammarMistakes };
+        Assert.Equal("No mistakes", control.Controls.Cast<Control>().Single().Text);
+
+        mistakes.Add(ElveraCoreTests.M(ElveraCoreTests.S(0), "Article"));
+        control.MistakeTypesList = mistakes.GrammarMistakes;
+        Control row = control.Controls.Cast<Control>().Single();
+        control.MistakeTypesList = mistakes.GrammarMistakes;
+        Assert.True(row.IsDisposed);
+    }
+
+    [Fact]
+    public void DetailsLinkExplainsTheShownMistakeAfterTheListMovedOn()
+    {
+        using (var form = new Form())
+        {
+            var control = new MistakeListControl { Dock = DockStyle.Fill };
+            form.Controls.Add(control);
+            form.Show();
+            var mistakes = new XMistakes();
+            XMistake m = ElveraCoreTests.M(ElveraCoreTests.S(0), "Article");
+            m.ShortDescription = "Wrong article";
+            m.LongDescription = "Use an before a vowel.";
+            mistakes.Add(m);
+            control.Mistakes = mistakes;
+            control.CurrentMistakeList = mistakes.GrammarMistakes;
+            mistakes.GrammarMistakes.Remove(m); // corrected in the document: the pane still shows it
+
+            var link = Field<LinkLabel>(control, "linkLabelShowDetails");
+            typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+            Assert.Equal("Use an before a vowel.", Field<Browser>(control, "browserDescription").Text);
+        }
+    }
+
     [Fact]
     public void TabControlHandsEachTabTextToPaintTabText()
     {

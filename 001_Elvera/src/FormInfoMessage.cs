@@ -31,7 +31,7 @@ namespace Elvera {
 			if (offsetX < _windowBounds.Left) {
 				offsetX = _windowBounds.Left;
 			}
-			if (offsetX > _windowBounds.Right) {
+			if (offsetX + Width > _windowBounds.Right) {
 				offsetX = _windowBounds.Right - Width;
 			}
 			if (offsetY > 0) {
@@ -41,7 +41,7 @@ namespace Elvera {
 				offsetY = _windowBounds.Bottom - Height + offsetY;
 				_dir = 3;
 			}
-			if (offsetY < 1) {
+			if (offsetY < _windowBounds.Top + 1) {
 				offsetY = _windowBounds.Top + 1;
 			}
 			if (offsetY < 1) {
@@ -86,6 +86,10 @@ namespace Elvera {
 			form.UpdatePosition();
 			form.LabelMessage.Text = message;
 
+			if (_previousForm != null) {
+				_previousForm.Close();
+			}
+			_previousForm = form;
 			form.Show();
 			form.TimerHide.Start();
 		}

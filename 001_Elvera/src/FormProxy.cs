@@ -84,6 +84,9 @@ namespace Elvera
                     radioButtonScript.Checked = true;
                     break;
             }
+            // A mode equal to the designer default raises no change event, so the boxes are set
+            // here as well.
+            UpdateControls();
         }
 
         private void radioButtonCheckedChanged(object sender, EventArgs e)

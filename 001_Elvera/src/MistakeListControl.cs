@@ -194,15 +194,15 @@ namespace Elvera
                 // The link text doubles as the expanded flag. "Less details" shows the long
                 // description and falls back to the short one; otherwise short falls back to long.
                 if (linkLabelShowDetails.Text == _lessDetails)
-                    if (!ExplanationEmpty(CurrentMistake.LongDescription))
-                        browserDescription.ShowText(CurrentMistake.LongDescription);
+                    if (!ExplanationEmpty(_displayedMistake.LongDescription))
+                        browserDescription.ShowText(_displayedMistake.LongDescription);
                     else
-                        browserDescription.ShowText(CurrentMistake.ShortDescription);
+                        browserDescription.ShowText(_displayedMistake.ShortDescription);
                 else
-                    if (!ExplanationEmpty(CurrentMistake.ShortDescription))
-                        browserDescription.ShowText(CurrentMistake.ShortDescription);
+                    if (!ExplanationEmpty(_displayedMistake.ShortDescription))
+                        browserDescription.ShowText(_displayedMistake.ShortDescription);
                     else
-                        browserDescription.ShowText(CurrentMistake.LongDescription);
+                        browserDescription.ShowText(_displayedMistake.LongDescription);
             }
             else
                 browserDescription.ShowText(null);
@@ -333,7 +333,7 @@ namespace Elvera
                     ShowInfoMessage("Reviewing mistakes...", null);
                     // While _reviewing is set, UpdateButtons disables review, ignore and
                     // navigation. It is cleared in ReviewFinished; if posting throws, the catch
-                    // below resets only the cursor.
+                    // below clears it and the message as well as the cursor.
                     _reviewing = true;
                     UpdateButtons();
                     XMistakeCommand c = new XMistakeCommand(_displayedMistake, Actions.ReviewMistake);
@@ -343,6 +343,9 @@ namespace Elvera
                 catch (Exception err)
                 {
                     Cursor = Cursors.Default;
+                    HideInfoMessage();
+                    _reviewing = false;
+                    UpdateButtons();
                     XErrorManager.Instance.ShowError(err);
                 }
             }
@@ -531,7 +534,7 @@ namespace Elvera
             // A hidden panel, an ignored mistake or a missing PostCommand sink sends no highlight.
             if (Visible && _displayedMistake != null && !_displayedMistake.IsIgnored() && _postCommand != null)
             {
-                int buttonTopInScreenCoords = buttonNext.PointToScreen(buttonNext.Location).Y;
+                int buttonTopInScreenCoords = buttonNext.PointToScreen(Point.Empty).Y;
                 PostCommand(new XHighlightMistakeCommand(_displayedMistake, scrollToView, buttonTopInScreenCoords));
             }
         }

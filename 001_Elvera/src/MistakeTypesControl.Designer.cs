@@ -82,6 +82,10 @@ namespace Elvera
         {
             SuspendLayout();
 
+            // The rows are disposed, so that they stop following their lists; the label is kept.
+            for (int i = Controls.Count - 1; i >= 0; i--)
+                if (Controls[i] != labelNoMistakes)
+                    Controls[i].Dispose();
             Controls.Clear();
 
             if (_mistakeTypesList != null)
@@ -99,6 +103,7 @@ namespace Elvera
 
                 if (Controls.Count == 0)
                 {
+                    labelNoMistakes.Text = "No mistakes";
                     Controls.Add(labelNoMistakes);
                 }
             }

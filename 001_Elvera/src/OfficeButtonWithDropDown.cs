@@ -282,6 +282,8 @@ namespace Elvera
             {
                 components.Dispose();
             }
+            if (disposing && popupMenu != null)
+                popupMenu.Dispose();
             base.Dispose(disposing);
         }
 

@@ -331,25 +331,32 @@ namespace Elvera
 
         /// <summary>
         /// Forward steps stop at index 2, so this never moves onto the plagiarism tab. A disabled
-        /// tab is skipped by calling again.
+        /// tab is skipped by calling again; with no enabled tab ahead the selection goes back.
         /// </summary>
         public void GoNextTab()
         {
+            int index = tabControlMain.SelectedIndex;
             if (tabControlMain.SelectedIndex < 2)
                 tabControlMain.SelectedIndex++;
-            if (!tabControlMain.SelectedTab.Enabled)
+            if (!tabControlMain.SelectedTab.Enabled && tabControlMain.SelectedIndex != index)
                 GoNextTab();
+            if (!tabControlMain.SelectedTab.Enabled)
+                tabControlMain.SelectedIndex = index;
         }
 
         /// <summary>
-        /// Backward steps stop at index 0, and disabled tabs are skipped by calling again.
+        /// Backward steps stop at index 0, and disabled tabs are skipped by calling again; with no
+        /// enabled tab behind the selection goes back.
         /// </summary>
         public void GoPrevTab()
         {
+            int index = tabControlMain.SelectedIndex;
             if (tabControlMain.SelectedIndex > 0)
                 tabControlMain.SelectedIndex--;
-            if (!tabControlMain.SelectedTab.Enabled)
+            if (!tabControlMain.SelectedTab.Enabled && tabControlMain.SelectedIndex != index)
                 GoPrevTab();
+            if (!tabControlMain.SelectedTab.Enabled)
+                tabControlMain.SelectedIndex = index;
         }
 
         /// <summary>
@@ -432,8 +439,7 @@ namespace Elvera
             {
                 get
                 {
-                    // This getter returns 0 and resets _maxWidth to 0.
-                    return _maxWidth = 0;
+                    return _maxWidth;
                 }
                 set
                 {

@@ -195,7 +195,7 @@ namespace Elvera
             get
             {
                 try { return (int)_reg.GetValue("FormElveraPaneHeight", 550); }
-                catch { return 600; }
+                catch { return 550; }
             }
             set
             {

@@ -795,7 +795,8 @@ namespace Elvera
             sb.Append("?Subject=Error in Elvera ");
             sb.Append(CurrentVersion.ToString());
             sb.Append("&body=");
-            sb.Append(System.Web.HttpUtility.UrlEncode(msg));
+            // Mail programs read "+" literally, so spaces go as %20 (a "+" of the text is %2b).
+            sb.Append(System.Web.HttpUtility.UrlEncode(msg).Replace("+", "%20"));
 
             System.Diagnostics.Process.Start(sb.ToString());
         }

@@ -262,6 +262,10 @@ namespace Elvera
 		}
 		public void Remove(XPlagiarism p)
 		{
+			if (this._current != null && this._current.Value == p)
+			{
+				this._current = this._current.Next ?? this._current.Previous;
+			}
 			this._pagiarisms.Remove(p);
 			this.UpdatePercent();
 		}

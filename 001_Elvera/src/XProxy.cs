@@ -48,7 +48,7 @@ namespace Elvera
 		public string Login
 		{
 			get { return _login; }
-			set { _login = value; }
+			set { _login = value; _credentials = null; }
 		}
 
 		private bool _rememberPassword = true;
@@ -91,6 +91,7 @@ namespace Elvera
 					byte[] encryptedData = Encoding.Unicode.GetBytes(value);
 					_password = Convert.ToBase64String(encryptor.TransformFinalBlock(encryptedData, 0, encryptedData.Length));
 				}
+				_credentials = null;
 			}
 		}
 
@@ -124,7 +125,7 @@ namespace Elvera
 		public string Domain
 		{
 			get { return _domain; }
-			set { _domain = value; }
+			set { _domain = value; _credentials = null; }
 		}
 
 		NetworkCredential _credentials;
@@ -491,6 +492,7 @@ namespace Elvera
 										if (CheckProxy(destinationUri, null))
 										{
 											_webProxy = null;
+											break;
 										}
 									}
 								}

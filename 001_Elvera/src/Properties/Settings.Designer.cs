@@ -15,7 +15,7 @@ namespace Elvera.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://ed.textcheck.example/api/check/2/check")]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://ed.textcheck.example/api/check/2/check")]
         public string UrlCheck {
             get {
                 return ((string)(this["UrlCheck"]));
@@ -24,7 +24,7 @@ namespace Elvera.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://ed.textcheck.example/api/profile/signup")]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://ed.textcheck.example/api/profile/signup")]
         public string UrlSignUp {
             get {
                 return ((string)(this["UrlSignUp"]));
@@ -42,7 +42,7 @@ namespace Elvera.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://ed.textcheck.example/api/check/2/profile?pwd=<hash>&login=<email>")]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://ed.textcheck.example/api/check/2/profile?pwd=<hash>&login=<email>")]
         public string UrlProfile {
             get {
                 return ((string)(this["UrlProfile"]));
@@ -60,7 +60,7 @@ namespace Elvera.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://ed.textcheck.example/api/check/2/plagiarism")]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://ed.textcheck.example/api/check/2/plagiarism")]
         public string UrlPlagiarism {
             get {
                 return ((string)(this["UrlPlagiarism"]));

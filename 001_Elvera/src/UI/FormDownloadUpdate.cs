@@ -157,8 +157,8 @@ namespace Elvera.UI
 
 		private void buttonProxySettings_Click(object sender, EventArgs e)
 		{
-			this.Hide();
-			FormProxy.ShowFormProxy(this.Show);
+			this.Enabled = false;
+			FormProxy.ShowFormProxy(delegate { this.Enabled = true; });
 		}
 
 		private void buttonCancel_Click(object sender, EventArgs e)

@@ -178,6 +178,8 @@ namespace Elvera.UI
             {
                 components.Dispose();
             }
+            if (disposing)
+                MistakesCounterPair = null;
             base.Dispose(disposing);
         }
 
