@@ -951,9 +951,9 @@ namespace CalnoRix
                         GetUnderlineAndColor(rm, out underline, out underlineColor);
                         if (underline != prevUnderline || underlineColor != prevunderlineColor)
                         {
-                            // Runs that start at or near the story start are not saved. The first
-                            // run also always begins with the "none" state, which is never saved.
-                            if (cur > 1 && NotMarkUnderline(prevUnderline, prevunderlineColor))
+                            // The first run always begins with the "none" state, which is never
+                            // saved.
+                            if (cur > rangeStart && NotMarkUnderline(prevUnderline, prevunderlineColor))
                             {
                                 rm.SetRange(i, cur);
                                 _underlines.Add(new XUnderline(rm.Duplicate, prevUnderline, prevunderlineColor));
@@ -1127,9 +1127,10 @@ namespace CalnoRix
                     {
                         _underlines.Apply();
                     }
-                    catch (Exception error)
+                    catch (Exception)
                     {
-                        throw error;
+                        _markState = MarkStates.NotMarked;
+                        throw;
                     }
                     XUtilities.Refresh(_range);
                     // Passing false keeps the saved underlines and ranges, so the same state can

@@ -123,6 +123,7 @@ namespace CalnoRix
         public override void Dispose()
         {
             _syncTimer.Stop();
+            _syncTimer.Dispose();
             base.Dispose();
         }
     }

@@ -156,7 +156,7 @@ namespace CalnoRix
                     _tmpHighlightedMistakeTag = null;
                 }
 
-                if (_currentTypesList != null)
+                if (_currentTypesList != null && e.Data.Sentence != null)
                 {
                     // The sentence is pushed to the front so the removed underline disappears
                     // before other pending sentences are redrawn.
@@ -227,6 +227,9 @@ namespace CalnoRix
             {
                 lock (_mistakesMarkLock)
                 {
+                    // The queued entry goes first, also for a sentence whose Tag is not an
+                    // XSentenceTag, so it cannot block the queue forever.
+                    _sentencesToRefresh.Remove(s);
                     XSentenceTag st = s.Tag as XSentenceTag;
                     if (st != null)
                     {
@@ -247,16 +250,11 @@ namespace CalnoRix
                         }
                         else
                         {
-                            // The requeued entry is added before the Remove below.
-                            // LinkedList.Remove deletes only the first occurrence, so a deferred
-                            // sentence survives if it was at the head.
+                            // The old entry is gone, so the deferred sentence is queued once, at
+                            // the back.
                             _sentencesToRefresh.AddLast(st.Sentence); //- asifn to be refreshed next
                         }
                     }
-
-                    // Also drops a sentence whose Tag is not an XSentenceTag, so it cannot block
-                    // the queue forever.
-                    _sentencesToRefresh.Remove(s);
                 }
             }
 
@@ -620,8 +618,8 @@ namespace CalnoRix
             {
                 try
                 {
-                    // While set, RefreshSentenceMarks defers drawing. If an exception occurs the
-                    // flag stays set, because the reset below is skipped.
+                    // While set, RefreshSentenceMarks defers drawing. It is reset after an
+                    // exception as well.
                     _restoringFormatting = true;
 
                     if (_plagiarismIntersectedBySelection.Count > 0 && _plagiarisms != null)
@@ -653,6 +651,7 @@ namespace CalnoRix
                 }
                 catch (Exception ex)
                 {
+                    _restoringFormatting = false;
                     XErrorManager.Instance.ShowError(ex);
                 }
             }

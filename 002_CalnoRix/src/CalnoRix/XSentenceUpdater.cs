@@ -73,6 +73,9 @@ namespace CalnoRix {
         XMistake[] mistakes = fromSentence.Mistakes.ToArray();
         foreach(XMistake m in mistakes) {
           Word.Range r = XMistakeTag.GetRange(m);
+          if (null == r) {
+            continue;
+          }
           int rStart = r.Start;
           if (rStart >= toSentenceStart && r.End <= toSentenceEnd) {
             toSentence.AddMistake(m);

@@ -65,7 +65,7 @@ namespace CalnoRix
 
         public bool IsChanged()
         {
-            return XUtilities.GetUnderline(_range) == _underline && XUtilities.GetUnderlineColor(_range) == _underlineColor;
+            return XUtilities.GetUnderline(_range) != _underline || XUtilities.GetUnderlineColor(_range) != _underlineColor;
         }
     }
 }

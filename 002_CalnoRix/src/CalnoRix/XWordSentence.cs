@@ -123,9 +123,9 @@ namespace CalnoRix {
 
                         if (currentUnderline != baseLastUnderline
                             || currentColor != baseLastColor) {
-                            // The i > 1 test also skips the placeholder run opened before the
+                            // The i > left test skips the placeholder run opened before the
                             // first character.
-                            if (i > 1 && NotMarkUnderline(baseLastUnderline,
+                            if (i > left && NotMarkUnderline(baseLastUnderline,
                                 baseLastColor)) {
                                 currentRange.SetRange(lastIntervalStart, i);
                                 _underlines.Add(new XUnderline(
@@ -308,8 +308,9 @@ namespace CalnoRix {
 
                     try {
                         _underlines.Apply();
-                    } catch (Exception e) {
-                        throw e;
+                    } catch (Exception) {
+                        _markState = MarkStates.NotMarked;
+                        throw;
                     }
 
                     XUtilities.Refresh(_range);

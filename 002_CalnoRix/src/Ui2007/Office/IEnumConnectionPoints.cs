@@ -15,7 +15,7 @@ namespace Ui2007.Office
 		/// A result of 1 (S_FALSE) means fewer than celt items were fetched.
 		/// </summary>
 		[PreserveSig]
-		int Next(int celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] [Out] IConnectionPoint[] rgelt, IntPtr pceltFetched);
+		int Next(int celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] [Out] IConnectionPoint[] rgelt, IntPtr pceltFetched);
 
 		[PreserveSig]
 		int Skip(int celt);

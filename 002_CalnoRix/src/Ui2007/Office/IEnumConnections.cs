@@ -15,7 +15,7 @@ namespace Ui2007.Office
 		/// Returns an HRESULT; 1 signals that the enumeration ran short of celt.
 		/// </summary>
 		[PreserveSig]
-		int Next(int celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] [Out] CONNECTDATA[] rgelt, IntPtr pceltFetched);
+		int Next(int celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] [Out] CONNECTDATA[] rgelt, IntPtr pceltFetched);
 
 		[PreserveSig]
 		int Skip(int celt);
