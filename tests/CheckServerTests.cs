@@ -54,22 +54,21 @@ public class CheckServerTests : IDisposable
     }
 
     // Runs a call that may show modal windows (TryRegister's "Can't open link." without a
-    // browser, the update dialog), closing each one; the names of the closed forms go to seen.
-    static T ClosingForms<T>(Func<T> call, List<string> seen = null)
+    // browser, the update dialog), handing each open window to onForm every 100 ms.
+    internal static T WithForms<T>(Func<T> call, Action<Form> onForm)
     {
         var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-            {
-                seen?.Add(f.GetType().Name);
-                f.Close();
-            }
+                onForm(f);
         };
         timer.Start();
         try { return call(); }
         finally { timer.Dispose(); }
     }
+
+    static T ClosingForms<T>(Func<T> call) => WithForms(call, f => f.Close());
 
     static XPlagiarisms CheckPlagiarism(string text)
     {
@@ -141,24 +140,19 @@ public class CheckServerTests : IDisposable
         typeof(XCore).GetField("_updatesChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         // Proxy settings, opened from the update window, close again before it is cancelled.
         var steps = new List<string>();
-        var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
+        Assert.False(WithForms(() => (bool)checkForUpdates.Invoke(null, null), f =>
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                if (f is FormProxy)
-                {
-                    steps.Add("proxy closed");
-                    f.Close();
-                }
-                else if (f is Elvera.UI.FormDownloadUpdate && f.Enabled)
-                {
-                    steps.Add(steps.Count == 0 ? "Proxy settings..." : "Cancel");
-                    CalnoRixTests.Descendants(f).OfType<Button>().Single(b => b.Text == steps.Last()).PerformClick();
-                }
-        };
-        timer.Start();
-        try { Assert.False((bool)checkForUpdates.Invoke(null, null)); }
-        finally { timer.Dispose(); }
+            if (f is FormProxy)
+            {
+                steps.Add("proxy closed");
+                f.Close();
+            }
+            else if (f is Elvera.UI.FormDownloadUpdate && f.Enabled)
+            {
+                steps.Add(steps.Count == 0 ? "Proxy settings..." : "Cancel");
+                CalnoRixTests.Descendants(f).OfType<Button>().Single(b => b.Text == steps.Last()).PerformClick();
+            }
+        }));
         Assert.Equal(new[] { "Proxy settings...", "proxy closed", "Cancel" }, steps);
     }
 }

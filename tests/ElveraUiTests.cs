@@ -152,18 +152,11 @@ public class ErrorDialogTests
     public void ErrorIsShownToTheUserAndLogged()
     {
         var seen = new List<string>();
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
+        CheckServerTests.WithForms(() => { XErrorManager.Instance.ShowError(new System.Exception("disk full 42")); return 0; }, f =>
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-            {
-                seen.Add(f.Text);
-                f.Close();
-            }
-        };
-        timer.Start();
-        try { XErrorManager.Instance.ShowError(new System.Exception("disk full 42")); }
-        finally { timer.Dispose(); }
+            seen.Add(f.Text);
+            f.Close();
+        });
 
         Assert.Contains("Elvera", seen);
         string log = System.IO.File.ReadAllText(System.IO.Path.Combine(XCore.GetAssemblyFolderPath(), "log.txt"));
