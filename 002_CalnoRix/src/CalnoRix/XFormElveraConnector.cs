@@ -64,7 +64,7 @@ namespace CalnoRix {
     #region IDisposable Members
 
     /// <summary>
-    /// The control is disposed only while it is visible; a hidden control is left undisposed.
+    /// A shown pane window is closed first; the control is disposed whether it is shown or hidden.
     /// </summary>
     public void Dispose() {
       if (!_disposed) {
@@ -72,8 +72,8 @@ namespace CalnoRix {
           if (null != _form) {
             _form.Close();
           }
-          _spellcheckControl.Dispose();
         }
+        _spellcheckControl.Dispose();
         _disposed = true;
       }
     }
