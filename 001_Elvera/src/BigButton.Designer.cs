@@ -56,7 +56,7 @@ namespace Elvera {
 			this.pictureBoxArrow.Location = new System.Drawing.Point(8, 14);
 			this.pictureBoxArrow.Name = "pictureBoxArrow";
 			this.pictureBoxArrow.Size = new System.Drawing.Size(16, 16);
-			this.pictureBoxArrow.SizeMode = ((PictureBoxSizeMode)(System.Windows.Forms.PictureBoxSizeMode.AutoSize));
+			this.pictureBoxArrow.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this.pictureBoxArrow.TabIndex = 25;
 			this.pictureBoxArrow.TabStop = false;
 			this.pictureBoxArrow.MouseDown += new System.Windows.Forms.MouseEventHandler(this.BigButton_MouseDown);

@@ -201,26 +201,26 @@ namespace Elvera
 			// The drawn area starts one pixel down and is three pixels shorter than the control.
 			// The outer path traces this area and the inner path sits one pixel inside it.
 			Rectangle rectangle = new Rectangle(0, 1, this.Width - 1, this.Height - 3);
-			Rectangle r = new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height);
-			Rectangle r2 = new Rectangle(rectangle.Left + 1, rectangle.Top + 1, rectangle.Width - 2, rectangle.Height - 2);
+			Rectangle outerRect = new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height);
+			Rectangle innerRect = new Rectangle(rectangle.Left + 1, rectangle.Top + 1, rectangle.Width - 2, rectangle.Height - 2);
 			// In slider mode both paths are widened one pixel to the left, so the left edge
 			// extends past the control and is clipped off.
 			if (this.slider)
 			{
-				r2.X--;
-				r2.Width++;
-				r.X--;
-				r.Width++;
+				innerRect.X--;
+				innerRect.Width++;
+				outerRect.X--;
+				outerRect.Width++;
 			}
-			using (GraphicsPath gp = RoundedRectangle.makePath(r, this.Corners, this.Sides))
+			using (GraphicsPath outerPath = RoundedRectangle.makePath(outerRect, this.Corners, this.Sides))
 			{
-				using (GraphicsPath gp2 = RoundedRectangle.makePath(r2, this.Corners, this.Sides))
+				using (GraphicsPath innerPath = RoundedRectangle.makePath(innerRect, this.Corners, this.Sides))
 				{
 					// Background first, then border, then caption, so the border and text sit on
 					// top of the fill.
-					this.drawBackgroundEx(e.Graphics, gp2, r);
-					this.drawBorderEx(e.Graphics, gp, gp2, rectangle);
-					this.drawCaption(e.Graphics, gp2);
+					this.drawBackgroundEx(e.Graphics, innerPath, outerRect);
+					this.drawBorderEx(e.Graphics, outerPath, innerPath, rectangle);
+					this.drawCaption(e.Graphics, innerPath);
 				}
 			}
 		}
@@ -230,34 +230,34 @@ namespace Elvera
 		}
 		private void drawBorderEx(Graphics g, GraphicsPath gpout, GraphicsPath gpin, Rectangle r)
 		{
-            Pen pen;
-            Pen pen2;
+            Pen outerPen;
+            Pen innerPen;
 
             // The border is chosen in priority order: disabled, pressed, hovered or
             // parent-hovered, then normal. Disabled and pressed draw only the outer line.
             if (!this.Enabled)
             {
-                pen = this.normalOuterBrd;
-                pen2 = null;
+                outerPen = this.normalOuterBrd;
+                innerPen = null;
             }
             else if (this.Pressed)
             {
-                pen2 = null;
-                pen = this.pressedOuterBrd;
+                innerPen = null;
+                outerPen = this.pressedOuterBrd;
             }
             else if (this.Hovered || this.ParentHovered)
             {
-                pen2 = this.hoveredInnerBrd;
-                pen = this.hoveredOuterBrd;
+                innerPen = this.hoveredInnerBrd;
+                outerPen = this.hoveredOuterBrd;
             }
             else
             {
-                pen2 = this.normalInnerBrd;
-                pen = this.normalOuterBrd;
+                innerPen = this.normalInnerBrd;
+                outerPen = this.normalOuterBrd;
             }
             
-            if (pen2 != null) g.DrawPath(pen2, gpin);
-            g.DrawPath(pen, gpout);
+            if (innerPen != null) g.DrawPath(innerPen, gpin);
+            g.DrawPath(outerPen, gpout);
         }
         private void drawCaption(Graphics g, GraphicsPath gp)
         {

@@ -18,7 +18,7 @@ namespace Elvera
         void PostAddToDictionary(XMistake mistake);
         void PostIgnoreAll(XMistake m, MethodInvoker ignoreAllFinished);
         void PostReplace(XMistake m, string replacementText);
-        void PostHightlightMistake(XMistake m, bool scrollToView, int y);
+        void PostHighlightMistake(XMistake m, bool scrollToView, int y);
         XMistakeStatisticsCounterPair GrammarMistakesCounterPair { get; }
         XMistakeStatisticsCounterPair SpellingMistakesCounterPair { get; }
     }

@@ -151,7 +151,7 @@ namespace Elvera
         private int getHiddenIndex()
         {
             // The other of the two records. First gives 1, anything else gives 0.
-            return ((selection == SelectedButton.First) ? 1 : 0);
+            return ((selection == SelectedButton.First) ? (int)ControlIdx.Second : (int)ControlIdx.First);
         }
 
         /// <summary>

@@ -25,8 +25,8 @@ namespace Elvera
             if (ex == null)
                 return;
 
-            string text = ex.ToString();
-            XLogger.LogMessage("Error: " + text);
+            string details = ex.ToString();
+            XLogger.LogMessage("Error: " + details);
 
             DialogResult answer = MessageBox.Show(
                 "An error occurred in Elvera:\r\n\r\n" + ex.Message + "\r\n\r\nSend an error report to support?",
@@ -38,7 +38,7 @@ namespace Elvera
                 {
                     StringBuilder sb = new StringBuilder();
                     sb.AppendLine(XCore.GetSystemInfo());
-                    sb.AppendLine(text);
+                    sb.AppendLine(details);
                     XCore.SendSupportEmail(sb.ToString());
                 }
                 catch (Exception sendError)

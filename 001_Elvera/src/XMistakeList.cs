@@ -233,7 +233,7 @@ namespace Elvera
             // Unlinking leaves d._next intact, so the loop can go on from a removed node. Each
             // removal raises its own change event. The removed mistakes are returned so the caller
             // can restore them.
-            List<XMistake> list = new List<XMistake>();
+            List<XMistake> removedMistakes = new List<XMistake>();
             
             lock (this)
             {
@@ -241,7 +241,7 @@ namespace Elvera
                 {
                     if (d._mistake.MistakeClass == mistakeType)
                     {
-                        list.Add(d._mistake);
+                        removedMistakes.Add(d._mistake);
 
                         if (d == _first)
                         {
@@ -274,7 +274,7 @@ namespace Elvera
                 }
             }
 
-            return list;
+            return removedMistakes;
         }
 
   
@@ -357,8 +357,8 @@ namespace Elvera
         {
             get
             {
-                StringBuilder a = new StringBuilder(50);
-                a.Append(XMistake.GetMistakeClassTitle(_mistakeClass))
+                StringBuilder sb = new StringBuilder(50);
+                sb.Append(XMistake.GetMistakeClassTitle(_mistakeClass))
                     .Append(" (")
                     ;
                     
@@ -366,22 +366,22 @@ namespace Elvera
                 // "title (Ignored)" when ignored.
                 if (_count == 0)
                 {
-                    a.Append("Ok");
+                    sb.Append("Ok");
                 }
                 else if (_ignored)
                 {
-                    a.Append("Ignored");
+                    sb.Append("Ignored");
                 }
                 else
                 {
-                    a.Append(_count);
+                    sb.Append(_count);
                 }
                 
                 
-                a.Append (")")
+                sb.Append (")")
                     ;
 
-                return a.ToString();
+                return sb.ToString();
             }
         }
 

@@ -19,7 +19,7 @@ namespace Elvera
 
         public string TextToCheck => this._textToCheck;
 
-        private LinkedList<XPlagiarism> _pagiarisms;
+        private LinkedList<XPlagiarism> _plagiarisms;
 		private int _plagiarismPercent;
 		private PlagiarismCheckResult _checkResult = PlagiarismCheckResult.NotStarted;
 		private LinkedListNode<XPlagiarism> _current;
@@ -73,27 +73,26 @@ namespace Elvera
 
 			if (answer != null)
 			{
-				// Despite its name, this sums the lengths of the kept matches and feeds the
-				// percentage.
-				int startPos = 0;
+				// Sums the lengths of the kept matches and feeds the percentage.
+				int matchedLength = 0;
 				int textLength = this._textToCheck.Length;
 				try
 				{
-					this._pagiarisms = new LinkedList<XPlagiarism>();
+					this._plagiarisms = new LinkedList<XPlagiarism>();
 					JsonReader jsonReader = new JsonTextReader(new StringReader(answer));
 					while (jsonReader.Read())
 					{
 						if (jsonReader.TokenType == JsonToken.StartObject)
 						{
-							XPlagiarism pagiarism = this.ReadPlagiarism(jsonReader);
+							XPlagiarism plagiarism = this.ReadPlagiarism(jsonReader);
 							// Empty or reversed ranges are dropped. Start and End index the
 							// checked text, so a range past its end makes Substring throw and ends
 							// up in the catch below.
-							if (pagiarism.End > pagiarism.Start)
+							if (plagiarism.End > plagiarism.Start)
 							{
-								pagiarism.Text = this._textToCheck.Substring(pagiarism.Start, pagiarism.End - pagiarism.Start);
-								startPos += pagiarism.End - pagiarism.Start;
-								this._pagiarisms.AddLast(pagiarism);
+								plagiarism.Text = this._textToCheck.Substring(plagiarism.Start, plagiarism.End - plagiarism.Start);
+								matchedLength += plagiarism.End - plagiarism.Start;
+								this._plagiarisms.AddLast(plagiarism);
 							}
 						}
 					}
@@ -109,8 +108,8 @@ namespace Elvera
 				// Rounds up, so any match shows at least 1%. For example, 15 matched characters
 				// out of 1000 gives ceil(1.5) = 2. Overlapping matches are counted twice and can
 				// push it above 100.
-				this._plagiarismPercent = textLength > 0 ? (int)Math.Ceiling((double)startPos * 100.0 / (double)textLength) : 0;
-				this._current = this._pagiarisms.First;
+				this._plagiarismPercent = textLength > 0 ? (int)Math.Ceiling(matchedLength * 100.0 / textLength) : 0;
+				this._current = this._plagiarisms.First;
 				// An "error" property read inside ReadPlagiarism may already have set Error; keep
 				// it rather than overwriting it with success.
 				if (this._checkResult != PlagiarismCheckResult.Error)
@@ -152,7 +151,7 @@ namespace Elvera
 
         private XPlagiarism ReadPlagiarism(JsonReader r)
 		{
-			string text = "";
+			string propertyName = "";
 			XPlagiarism result = new XPlagiarism();
 			while (r.Read() && r.TokenType != JsonToken.EndObject)
 			{
@@ -160,14 +159,13 @@ namespace Elvera
 				{
 					// Property names are lowercased, so the keys below match without regard to
 					// case.
-					text = r.Value.ToString().ToLower();
+					propertyName = r.Value.ToString().ToLower();
 				}
 				else
 				{
-					string text2 = text;
-					if (text2 != null)
+					if (propertyName != null)
 					{
-						switch (text2)
+						switch (propertyName)
 						{
 						case "limitsreset":
 						    if (r.TokenType != JsonToken.Integer)
@@ -214,15 +212,15 @@ namespace Elvera
 			return result;
 		}
 
-        public IEnumerator<XPlagiarism> GetEnumerator() => this._pagiarisms.GetEnumerator();
+        public IEnumerator<XPlagiarism> GetEnumerator() => this._plagiarisms.GetEnumerator();
 
-        IEnumerator IEnumerable.GetEnumerator() => this._pagiarisms.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => this._plagiarisms.GetEnumerator();
 
         public XPlagiarism Current => this._current != null ? this._current.Value : null;
 
         public void GoFirst()
 		{
-			this._current = this._pagiarisms.First;
+			this._current = this._plagiarisms.First;
 		}
 		public XPlagiarism Next => _current != null && _current.Next != null ? _current.Next.Value : null;
 		public XPlagiarism Prev => _current != null && _current.Previous != null ? _current.Previous.Value : null;
@@ -243,7 +241,7 @@ namespace Elvera
 			}
 			else
 			{
-				this._current = this._pagiarisms.First;
+				this._current = this._plagiarisms.First;
 				return this._current != null;
 			}
 		}
@@ -266,7 +264,7 @@ namespace Elvera
 			{
 				this._current = this._current.Next ?? this._current.Previous;
 			}
-			this._pagiarisms.Remove(p);
+			this._plagiarisms.Remove(p);
 			this.UpdatePercent();
 		}
 		/// <summary>
@@ -278,12 +276,12 @@ namespace Elvera
 			int length = this._textToCheck.Length;
 			if (length > 0)
 			{
-				int num = 0;
-				foreach (XPlagiarism current in this)
+				int matchedLength = 0;
+				foreach (XPlagiarism plagiarism in this)
 				{
-					num += current.End - current.Start;
+					matchedLength += plagiarism.End - plagiarism.Start;
 				}
-				this._plagiarismPercent = (int)Math.Ceiling((double)num * 100.0 / (double)length);
+				this._plagiarismPercent = (int)Math.Ceiling(matchedLength * 100.0 / length);
 				return;
 			}
 			this._plagiarismPercent = 0;

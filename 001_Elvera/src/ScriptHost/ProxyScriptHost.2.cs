@@ -153,11 +153,11 @@ namespace ScriptHost
 			// the two AddChild calls decides which grant sandboxed code gets.
 			FirstMatchCodeGroup group = new FirstMatchCodeGroup(allCondition, nothingPS);
 
-			UnionCodeGroup ucg1 = new UnionCodeGroup(sandboxCondition, sandboxedPS);
-			UnionCodeGroup ucg2 = new UnionCodeGroup(allCondition, fullTrustPS);
+			UnionCodeGroup sandboxedGroup = new UnionCodeGroup(sandboxCondition, sandboxedPS);
+			UnionCodeGroup fullTrustGroup = new UnionCodeGroup(allCondition, fullTrustPS);
 
-			group.AddChild(ucg1);
-			group.AddChild(ucg2);
+			group.AddChild(sandboxedGroup);
+			group.AddChild(fullTrustGroup);
 			sandbox.RootCodeGroup = group;
 
 			// Applies to the current domain, so it must run before the script is compiled and
