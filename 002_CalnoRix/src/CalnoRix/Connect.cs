@@ -405,7 +405,6 @@ namespace CalnoRix
 
         private XDocChecker GetDocChecker(IRibbonControl control)
         {
-            XDocChecker dc = null;
             if (_docCheckers != null)
             {
                 if (_word != null)
@@ -435,12 +434,11 @@ namespace CalnoRix
                     }
                 }
             }
-            return dc;
+            return null;
         }
 
         private XDocChecker GetDocChecker()
         {
-            XDocChecker dc = null;
             if (_docCheckers != null)
             {
                 if (_word != null)
@@ -468,7 +466,7 @@ namespace CalnoRix
                     }
                 }
             }
-            return dc;
+            return null;
         }
 
         public stdole.IPictureDisp GetImage(IRibbonControl control)
@@ -688,10 +686,10 @@ namespace CalnoRix
         {
             try
             {
-                XDocChecker doc = GetDocChecker(control);
-                if (doc != null)
+                XDocChecker dc = GetDocChecker(control);
+                if (dc != null)
                 {
-                    doc.ShowHideSpellcheckUI(false);
+                    dc.ShowHideSpellcheckUI(false);
                 }
 
                 XCore.ShowProfileForm();
@@ -707,10 +705,10 @@ namespace CalnoRix
         {
             try
             {
-                XDocChecker doc = GetDocChecker();
-                if (doc != null)
+                XDocChecker dc = GetDocChecker();
+                if (dc != null)
                 {
-                    doc.ShowHideSpellcheckUI(false);
+                    dc.ShowHideSpellcheckUI(false);
                 }
                 XCore.ShowProfileForm();
             }
@@ -942,25 +940,25 @@ namespace CalnoRix
                     underline = WdUnderline.wdUnderlineNone;
                     underlineColor = WdColor.wdColorAutomatic;
                     WdUnderline prevUnderline = underline;
-                    WdColor prevunderlineColor = underlineColor;
+                    WdColor prevUnderlineColor = underlineColor;
                     Range rm = range.Duplicate;
                     int i = rangeStart;
                     for (int cur = rangeStart; cur < rangeEnd; cur++)
                     {
                         rm.SetRange(cur, cur + 1);
                         GetUnderlineAndColor(rm, out underline, out underlineColor);
-                        if (underline != prevUnderline || underlineColor != prevunderlineColor)
+                        if (underline != prevUnderline || underlineColor != prevUnderlineColor)
                         {
                             // The first run always begins with the "none" state, which is never
                             // saved.
-                            if (cur > rangeStart && NotMarkUnderline(prevUnderline, prevunderlineColor))
+                            if (cur > rangeStart && NotMarkUnderline(prevUnderline, prevUnderlineColor))
                             {
                                 rm.SetRange(i, cur);
-                                _underlines.Add(new XUnderline(rm.Duplicate, prevUnderline, prevunderlineColor));
+                                _underlines.Add(new XUnderline(rm.Duplicate, prevUnderline, prevUnderlineColor));
                             }
                             i = cur;
                             prevUnderline = underline;
-                            prevunderlineColor = underlineColor;
+                            prevUnderlineColor = underlineColor;
                         }
                     }
 

@@ -587,7 +587,7 @@ namespace CalnoRix
                         {
                             // Underlines are kept and only the marks come off, so the passage can
                             // be marked again from the saved state.
-                            tag.RestoreMarkFormatting(GetTag(left), GetTag(right), /*removeUnderlines=*/false);
+                            tag.RestoreMarkFormatting(GetTag(left), GetTag(right), /*forgetMarkRanges=*/false);
                         }
 
                         // Remembered so the next call can redraw these passages once the selection

@@ -44,8 +44,8 @@ namespace CalnoRix
         /// <summary>
         /// Handle a new inspector being spawned. On first run set up UI.
         /// </summary>
-        /// <param name="Inspector">General inpector triggering the event.</param>
-        private void _inspectors_NewInspector(Inspector Inspector)
+        /// <param name="inspector">General inpector triggering the event.</param>
+        private void _inspectors_NewInspector(Inspector inspector)
         {
             // Any exception from building the command bar is routed to the error manager rather
             // than thrown back into Outlook's event source.
@@ -61,7 +61,7 @@ namespace CalnoRix
                     {
                         // The actions are captured here, so both must be assigned before the first
                         // inspector opens or the buttons get whatever they held then.
-                        _outlookCommandBar = new XOutlook2003CommandBar(Inspector.CommandBars, _spellcheckAction, _loginAction);
+                        _outlookCommandBar = new XOutlook2003CommandBar(inspector.CommandBars, _spellcheckAction, _loginAction);
                     }
 
                     // The flag is set even when a bar already existed, so this block never runs

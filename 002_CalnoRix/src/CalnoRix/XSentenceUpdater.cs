@@ -27,9 +27,9 @@ namespace CalnoRix {
         //should be able to handle this state (null mistake list for sentence) correctly
         //- they are called from different threads
         foreach(XMistake m in mistakes) {
-          Word.Range _r = XMistakeTag.GetRange(m);
-          if (null != _r) {
-            m.Start = _r.Start - sStart;
+          Word.Range r = XMistakeTag.GetRange(m);
+          if (null != r) {
+            m.Start = r.Start - sStart;
           }
         }
       }
@@ -42,14 +42,14 @@ namespace CalnoRix {
     private  Word.Range GetFirstSentenceRange(int storyTypeIndex) {
       try {
         Word.StoryRanges sr = _doc.StoryRanges;
-        foreach (Word.Range _r in sr) {
-          if ((int)_r.StoryType == storyTypeIndex) {
-            Word.Range r = _r.Sentences.First;
+        foreach (Word.Range story in sr) {
+          if ((int)story.StoryType == storyTypeIndex) {
+            Word.Range r = story.Sentences.First;
             object unit = Word.WdUnits.wdSentence;
             object count = 1;
             // Steps back until Previous returns null, so r ends on the first sentence of the
             // story.
-            for (Word.Range rr; null != (rr = r.Previous(ref unit, ref count)); r = rr) {
+            for (Word.Range previous; null != (previous = r.Previous(ref unit, ref count)); r = previous) {
             }
             return r;
           }

@@ -6,10 +6,10 @@ using Word = Microsoft.Office.Interop.Word;
 namespace CalnoRix {
 
   static class XUtilities {
-    public static void Release(Object obj) {
-      if(null!=obj) {
+    public static void Release(Object comObject) {
+      if(null!=comObject) {
         try {
-          Marshal.ReleaseComObject(obj);
+          Marshal.ReleaseComObject(comObject);
         } catch(Exception) {
         }
       }
@@ -53,7 +53,7 @@ namespace CalnoRix {
 
 
     // Set background color for a range.
-    //PPMNNO-947 "Document not initialized..." temporal solution 
+    //"Document not initialized..." temporal solution 
     public static  void SetBackgroundColor(Word.Range r, Word.WdColor c) {
       int safeCounter = _safeCounter;
       while (safeCounter > 0) {
@@ -109,7 +109,7 @@ namespace CalnoRix {
       SetUnderlineAndColor(r, u, Word.WdColor.wdColorAutomatic);
     }
 
-    //PPMNNO-947 "Document not initialized..." temporal solution 
+    //"Document not initialized..." temporal solution 
     public static  void SetUnderlineAndColor(Word.Range r, Word.WdUnderline u, Word.WdColor color) {
       int safeCounter = _safeCounter;
       while (safeCounter > 0) {
@@ -160,16 +160,15 @@ namespace CalnoRix {
             current.SetRange(0, 0);
             current.Calculate();
           } else {
-            Word.Range cur = null;
-            cur = current.Previous(Word.WdUnits.wdSentence);
-            if (null != cur && XUtilities.NeedsFix(cur)) {
-              cur.SetRange(0, 0);
-              cur.Calculate();
+            Word.Range neighbour = current.Previous(Word.WdUnits.wdSentence);
+            if (null != neighbour && XUtilities.NeedsFix(neighbour)) {
+              neighbour.SetRange(0, 0);
+              neighbour.Calculate();
             } else {
-              cur = current.Next(Word.WdUnits.wdSentence);
-              if (null != cur && XUtilities.NeedsFix(cur)) {
-                cur.SetRange(0, 0);
-                cur.Calculate();
+              neighbour = current.Next(Word.WdUnits.wdSentence);
+              if (null != neighbour && XUtilities.NeedsFix(neighbour)) {
+                neighbour.SetRange(0, 0);
+                neighbour.Calculate();
               }
             }
           }
@@ -230,7 +229,7 @@ namespace CalnoRix {
         object istart = start;
         ret.MoveStart(ref unit, ref istart);
         object ulength = Word.WdUnits.wdCharacter;
-        object ilength = length; ;
+        object ilength = length;
         ret.MoveEnd(ref ulength, ref ilength);
         return ret;
       } else {

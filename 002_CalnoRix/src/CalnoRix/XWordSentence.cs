@@ -338,14 +338,14 @@ namespace CalnoRix {
                 _markState = MarkStates.Marking;
 
                 _usedUnderlineColors = new List<Word.WdColor>();
-                AddUsedColor((Microsoft.Office.Interop.Word.WdColor)16751052);
+                AddUsedColor(Word.WdColor.wdColorLavender);
 
                 // A fresh, empty list; no document underlines are saved here, so unmarking applies
                 // nothing back.
                 _markedRanges = new LinkedList<Word.Range>();
                 XUtilities.SetUnderlineAndColor(_range,
                     Word.WdUnderline.wdUnderlineWavy,
-                    (Microsoft.Office.Interop.Word.WdColor)16751052);
+                    Word.WdColor.wdColorLavender);
                 XUtilities.Refresh(_range);
 
                 _markState = MarkStates.Marked;
@@ -378,21 +378,21 @@ namespace CalnoRix {
 
                 lock (this.Mistakes) {
                     LinkedList<XMistakeTag> tags = new LinkedList<XMistakeTag>();
-                    foreach (XMistake g in this.Mistakes) {
+                    foreach (XMistake m in this.Mistakes) {
                         // Ignored mistakes and mistakes without a tag are skipped.
-                        if (g.Category == category && !g.IsIgnored() &&
-                            g.Tag != null) {
-                            if (g.Category == MistakeCategory.Spelling) {
-                                if (g.IsSpelling) {
-                                    tags.AddLast((XMistakeTag)g.Tag);
+                        if (m.Category == category && !m.IsIgnored() &&
+                            m.Tag != null) {
+                            if (m.Category == MistakeCategory.Spelling) {
+                                if (m.IsSpelling) {
+                                    tags.AddLast((XMistakeTag)m.Tag);
                                 } else {
                                     // Spelling-category entries that are not plain spelling go
                                     // first, so they are saved and marked ahead of spelling
                                     // errors.
-                                    tags.AddFirst((XMistakeTag)g.Tag);
+                                    tags.AddFirst((XMistakeTag)m.Tag);
                                 }
-                            } else if (g.Category == MistakeCategory.Badtrigram) {
-                                tags.AddLast((XMistakeTag)g.Tag);
+                            } else if (m.Category == MistakeCategory.Badtrigram) {
+                                tags.AddLast((XMistakeTag)m.Tag);
                             }
                         }
                     }
