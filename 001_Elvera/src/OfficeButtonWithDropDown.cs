@@ -243,10 +243,10 @@ namespace Elvera
             // is tied to the record, not to which one is selected.
             records[(int)ControlIdx.First].onActivate += onActivateFirst;
             records[(int)ControlIdx.Second].onActivate += onActivateSecond;
-            EnabledChanged += OfficeButtonCtl_EnabledChanged;
+            EnabledChanged += OfficeButtonWithDropDown_EnabledChanged;
         }
 
-        private void OfficeButtonCtl_EnabledChanged(object sender, EventArgs e)
+        private void OfficeButtonWithDropDown_EnabledChanged(object sender, EventArgs e)
         {
             fsLeftButton.Enabled = fsRightButton.Enabled = Enabled;
         }

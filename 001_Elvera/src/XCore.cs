@@ -222,7 +222,6 @@ namespace Elvera
 
         public static void Login(MethodInvoker runOnSuccessfulLogin, MethodInvoker runOnClose)
         {
-            string login = Settings.Default.Login;
             if (string.IsNullOrEmpty(Settings.Default.Login))
             {
                 //show email login/register form
