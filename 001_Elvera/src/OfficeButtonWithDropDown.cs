@@ -185,7 +185,7 @@ namespace Elvera
             rc.AutoSize = true;
 
             // The menu always offers the record that is not on the left button.
-            int idx = (selection == SelectedButton.First) ? (int)ControlIdx.Second : (int)ControlIdx.First;
+            int idx = getHiddenIndex();
 
             rc.Items.Add(records[idx].Caption, records[idx].Icon);
 
@@ -254,7 +254,7 @@ namespace Elvera
         private void updateButtons()
         {
             int idx = (int)selection;
-            int nidx = (int)((selection == SelectedButton.First) ? ControlIdx.Second : ControlIdx.First);
+            int nidx = getHiddenIndex();
 
             fsLeftButton.Text = records[idx].Caption;
             fsLeftButton.Image = records[idx].Icon;
